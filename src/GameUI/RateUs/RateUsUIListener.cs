@@ -1,0 +1,16 @@
+/*
+ * Forwards a Show request to the RateUsUIController singleton.
+ */
+using UnityEngine;
+
+namespace GameUI.RateUs
+{
+    public class RateUsUIListener : MonoBehaviour
+    {
+
+        public void Show()
+        {
+            RateUsUIController.Instance.Show();
+        }
+    }
+}

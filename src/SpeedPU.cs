@@ -1,0 +1,38 @@
+using System.Collections;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class SpeedPU
+{
+    [SerializeField]
+    private GameObject _thrusterA;
+
+    [SerializeField]
+    private GameObject _thrusterB;
+
+    [SerializeField]
+    private float _addMaxSpeed = 22f;
+
+    [SerializeField]
+    private float _addSpeed = 25000f;
+
+    [SerializeField]
+    private float _length = 2.5f;
+
+    public void SpeedBonusOn(TankMain_Scr tank)
+    {
+        tank.AddMove(_addMaxSpeed, _addSpeed);
+        _thrusterA.SetActive (true);
+        _thrusterB.SetActive (true);
+        tank.StartCoroutine (SpeedBonusOff (tank));
+    }
+
+    IEnumerator SpeedBonusOff (TankMain_Scr tank) 
+    {
+        yield return new WaitForSeconds (_length);
+        _thrusterA.SetActive (false);
+        _thrusterB.SetActive (false);
+        tank.AddMove(0, 0);
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Tank_Scr : TankMain_Scr
+{
+}

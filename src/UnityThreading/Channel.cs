@@ -1,0 +1,9 @@
+namespace UnityThreading
+{
+    /// <summary>
+    /// <inheritdoc />
+    /// </summary>
+    public class Channel : Channel<object>
+    {
+    }
+}
