@@ -99,3 +99,16 @@ public class PowerUp_Scr : MonoBehaviour
 	}
 	
 }
+
+/// <summary>
+/// The power-up a tank holds; a pickup gives Speed to Shield, and MenuManager's button 0 stands for
+/// None.
+/// </summary>
+public enum PowerUps
+{
+	None,
+	Speed,
+	Jump,
+	Bomb,
+	Shield
+}

@@ -15,6 +15,7 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
 {
     public const string IP = "203.0.113.10";
     public const int PORT = 8090;
+    [SerializeField] private string _serverAddress = IP;
 
     private const int _failNumMax = 500;
     [SerializeField] private long _accountID;
@@ -297,7 +298,7 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
         try
         {
             _clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            _clientSocket.Connect(new IPEndPoint(IPAddress.Parse(IP), PORT));
+            _clientSocket.Connect(new IPEndPoint(IPAddress.Parse(_serverAddress), PORT));
         }
         catch (SocketException ex)
         {
@@ -336,6 +337,12 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
 
 
     private void ReceiveCallback(IAsyncResult AR)
+    {
+        try { ReceiveData(AR); }
+        catch (Exception e) { Debug.LogException(e); }
+    }
+
+    private void ReceiveData(IAsyncResult AR)
     {
         int recieved = _clientSocket.EndReceive(AR);
 

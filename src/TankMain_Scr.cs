@@ -358,7 +358,7 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
     //-Функция отправки.
     public void SendBytes()
     {
-    	if(!_isOnline) return;
+    	if(!_isOnline || !_isMove) return;
         //-Метод настроек байт.
         MasterObjectSettings();
         //-Метод отправки байт для данного объекта.
