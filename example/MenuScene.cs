@@ -38,6 +38,7 @@ namespace Example
         public readonly AudioMixer Mixer = new AudioMixer { name = "Mixer" };
         public readonly UnityEvent FingerDown = new UnityEvent();
         public readonly UnityEvent FingerUp = new UnityEvent();
+        public readonly Button[] PowerUpButtons = new Button[5];
 
         public void Build()
         {
@@ -234,7 +235,8 @@ namespace Example
             GameObject[] powerUpButtons = new GameObject[powerUps.Length];
             for (int i = 0; i < powerUps.Length; i++)
             {
-                powerUpButtons[i] = Hidden(Button("PowerUp" + powerUps[i], hud).gameObject);
+                PowerUpButtons[i] = Button("PowerUp" + powerUps[i], hud);
+                powerUpButtons[i] = Hidden(PowerUpButtons[i].gameObject);
                 powerUpButtons[i].AddComponent<PowerUpBtn>();
                 Ui("Gray" + powerUps[i], powerUpButtons[i].transform, typeof(Image), typeof(GrayScaleImage));
             }
@@ -280,7 +282,7 @@ namespace Example
             Label("YesCaption", rateWindow, "Yes");
             Label("NoCaption", rateWindow, "No");
             Label("AskLaterCaption", rateWindow, "Ask later");
-            Fader(noEnergy, Label("NoEnergyCaption", noEnergy, "Not enough energy"));
+            Label("NoEnergyCaption", noEnergy, "Not enough energy");
             AdButton energyAd = AdButtonOn(Button("EnergyAd", noEnergy), true);
             energyAd.GetComponent<Button>().onClick.AddListener(() => energyAd.ShowRewarded((int)AdvertiseService.RewardType.Energy));
             Button("NoEnergyClose", noEnergy, () => menu.HideMenu(8));
@@ -292,7 +294,9 @@ namespace Example
             }
             BatteryUIView batteryView = battery.gameObject.AddComponent<BatteryUIView>();
             Set(batteryView, "_indicators", indicators);
-            Set(batteryView, "_labelTime", Label("BatteryTime", battery, ""));
+            Text batteryTime = Label("BatteryTime", battery, "");
+            Set(batteryView, "_labelTime", batteryTime);
+            Fader(battery, batteryTime);
             Button("BatteryClose", battery, () => menu.HideMenu(11));
             Label("DisconnectCaption", lost, "Connection lost");
             Button("LostClose", lost, () => menu.HideMenu(13));

@@ -79,7 +79,7 @@ namespace Example
                     Axis(name, float.Parse(value, CultureInfo.InvariantCulture));
                     break;
                 case "press":
-                    CrossPlatformInputManager.SetButtonDown(argument);
+                    Press(argument);
                     break;
                 case "wait":
                     PlayerLoop.Run(float.Parse(argument, CultureInfo.InvariantCulture));
@@ -117,6 +117,18 @@ namespace Example
         }
 
         /// <summary>
+        /// PowerUp is the power-up button on screen, which takes a press only while it can be
+        /// tapped.
+        /// </summary>
+        private static void Press(string name)
+        {
+            if (name == "PowerUp" && !_scene.PowerUpButtons.Any(b => b.gameObject.activeInHierarchy && b.interactable))
+                Console.WriteLine("PowerUp cannot be pressed now");
+            else
+                CrossPlatformInputManager.SetButtonDown(name);
+        }
+
+        /// <summary>
         /// Horizontal is the on-screen steering, Mouse X a drag over the podium, Tilt the device's
         /// tilt.
         /// </summary>
@@ -148,8 +160,11 @@ namespace Example
                 }
                 return;
             }
-            GameObject[] found = Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name)
-                .OrderByDescending(g => g.activeInHierarchy).ToArray();
+            // PARENT/CHILD names a child whose name is not unique, such as ControlCell1/Cell_Blue.
+            string[] path = name.Split('/');
+            GameObject[] found = Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == path[0])
+                .Select(g => path.Skip(1).Aggregate(g.transform, (t, child) => t != null ? t.FindChild(child) : null))
+                .Where(t => t != null).Select(t => t.gameObject).OrderByDescending(g => g.activeInHierarchy).ToArray();
             if (found.Length == 0)
                 Console.WriteLine("no object " + name);
             foreach (GameObject go in found)

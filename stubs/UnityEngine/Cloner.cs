@@ -53,7 +53,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
                         continue;
                     object value = Copy(field.GetValue(from), map);
                     if (value != Skip)
@@ -90,9 +90,10 @@ namespace UnityEngine
                     copy.Add(Copy(item, map));
                 return copy;
             }
-            if (type.IsValueType && !type.IsSerializable)
+            bool serializable = type.IsDefined(typeof(SerializableAttribute), false);
+            if (type.IsValueType && !serializable)
                 return value;
-            if (!type.IsSerializable || typeof(Delegate).IsAssignableFrom(type))
+            if (!serializable || typeof(Delegate).IsAssignableFrom(type))
                 return Skip;
             object deep = type.IsValueType ? value : Activator.CreateInstance(type, true);
             CopyFields(value, deep, type, map);
