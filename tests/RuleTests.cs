@@ -256,6 +256,42 @@ public class PodiumRules
     }
 
     [Fact]
+    public void ChangeTankHandsTheShownLevelsToTheRaceAndPicksTheWindows()
+    {
+        PlayerPrefs.DeleteAll();
+        GameObject go = new GameObject("Podium");
+        go.SetActive(false);
+        PodiumManager podium = go.AddComponent<PodiumManager>();
+        InProcess.Set(podium, "_locks", Enumerable.Range(0, 3).Select(i => new GameObject("Lock" + i)).ToArray());
+        InProcess.Set(podium, "_tanks", Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject tank = new GameObject("Podium" + i);
+            new GameObject("Podium_Rot").transform.SetParent(tank.transform, false);
+            return tank;
+        }).ToArray());
+        InProcess.Set(podium, "_stats", Enumerable.Range(0, 5).Select(i => Stat((StatType)i)).ToArray());
+        InProcess.Set(podium, "_tankCostText", InProcess.Label());
+        GameObject start = new GameObject("Start"), watch = new GameObject("Watch"), after = new GameObject("After");
+        InProcess.Set(podium, "_startRaceWindow", start);
+        InProcess.Set(podium, "_startRaceForWatchWindow", watch);
+        InProcess.Set(podium, "_startRaceAfterWatchingBtn", after);
+        Balance.SetHealth(1, 2);
+        Balance.SetControlAdd(1, 1);
+        Balance.SetIsActiveAdd(1, true);
+        go.SetActive(true);
+        podium.ChangeTank(1);
+
+        Assert.Equal(2, SocketConnect_Scr.Instance.GetHealthLevel());
+        Assert.Equal(2, SocketConnect_Scr.Instance.GetControlLevel());
+        Assert.Equal(2, SocketConnect_Scr.Instance.GetDamageLevel());
+        Assert.False(start.activeSelf);
+        Assert.True(watch.activeSelf && after.activeSelf);
+        Assert.Equal("25000", ((Text)InProcess.Get(podium, "_tankCostText")).text);
+        UnityEngine.Object.Destroy(go);
+        InProcess.Frames(1);
+    }
+
+    [Fact]
     public void BuyStatRefusesAtTheCapAndWithoutGold()
     {
         PlayerPrefs.DeleteAll();

@@ -23,8 +23,6 @@ namespace UnityEngine
         private float _drag;
         [SerializeField]
         private float _angularDrag = 0.05f;
-        [SerializeField]
-        private bool _useGravity = true;
 
         internal Vector3 force;
         internal Vector3 torque;
@@ -32,7 +30,6 @@ namespace UnityEngine
         public float mass { get { return _mass; } set { _mass = value; } }
         public float drag { get { return _drag; } set { _drag = value; } }
         public float angularDrag { get { return _angularDrag; } set { _angularDrag = value; } }
-        public bool useGravity { get { return _useGravity; } set { _useGravity = value; } }
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public Vector3 centerOfMass { get; set; }
@@ -132,8 +129,7 @@ namespace UnityEngine
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 Vector3 velocity = body.velocity;
-                if (body.useGravity)
-                    velocity += gravity * dt;
+                velocity += gravity * dt;
                 velocity += body.force / body.mass * dt;
                 velocity *= Math.Max(0f, 1f - body.drag * dt);
                 Vector3 angular = body.angularVelocity + body.torque / body.Inertia * dt;

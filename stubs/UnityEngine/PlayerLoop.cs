@@ -180,12 +180,12 @@ namespace UnityEngine
         /// While a scene is built or an object cloned, new components wait for Awake and OnEnable
         /// until the whole of it stands, as with Unity's loader.
         /// </summary>
-        public static void BeginLoad()
+        internal static void BeginLoad()
         {
             _loading++;
         }
 
-        public static void EndLoad()
+        internal static void EndLoad()
         {
             if (--_loading > 0)
                 return;
