@@ -101,8 +101,8 @@ public class PowerUp_Scr : MonoBehaviour
 }
 
 /// <summary>
-/// The power-up a tank holds; a pickup gives Speed to Shield, and MenuManager's button 0 stands for
-/// None.
+/// The power-up a tank holds: a pickup gives one of Speed to Shield, and MenuManager's button 0
+/// stands for None.
 /// </summary>
 public enum PowerUps
 {
