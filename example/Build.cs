@@ -75,10 +75,5 @@ namespace Example
         {
             return UnityEngine.Sprite.Create(new Texture2D(64, 64) { name = name }, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f));
         }
-
-        public static T[] Array<T>(params T[] items)
-        {
-            return items;
-        }
     }
 }
