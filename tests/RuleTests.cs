@@ -48,11 +48,7 @@ public class InProcess : ICollectionFixture<InProcess>
 
     public static T Set<T>(T target, string field, object value)
     {
-        FieldInfo info = null;
-        for (Type t = target.GetType(); info == null; t = t.BaseType)
-            info = t.GetField(field, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        info.SetValue(target, value);
-        return target;
+        return Example.Build.Set(target, field, value);
     }
 
     public static object Get(object target, string field)
@@ -62,7 +58,7 @@ public class InProcess : ICollectionFixture<InProcess>
 
     public static Text Label()
     {
-        return new GameObject("Label", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+        return Example.Build.Label("Label", null, string.Empty);
     }
 
     public static void Frames(int count)
