@@ -63,15 +63,17 @@ public class OnlineRaceJob
                     .Concat(shows).Concat(new[] { "click PauseBtn", "click LeaveRace", "wait 1", "show Gold" }).ToArray());
                 string output = one.Result;
                 server.Kill();
-
-                Assert.Contains("Your playerID = 11", output);
-                Assert.Contains("Your playerID = 22", two);
+                // Whichever game's process reaches the server first is player 11.
+                string[] games = { output, two };
+                Assert.Equal(new[] { "11", "22" }, games.Select(g => System.Text.RegularExpressions.Regex.Match(g, @"Your playerID = (\d+)").Groups[1].Value).OrderBy(id => id));
                 Assert.Contains("player 22 joined room", serverLog.Result);
-                Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(output, @"\(Clone\): active=True").Count);
-                Assert.Equal(2, Far(output));
-                Assert.Equal(2, Far(two));
-                Assert.Contains("panels: MainMenu, TopBar", Game.After(output, "click LeaveRace"));
-                Assert.Contains("Gold: active=True", Game.After(two, "show Gold"));
+                foreach (string game in games)
+                {
+                    Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(game, @"\(Clone\): active=True").Count);
+                    Assert.Equal(2, Far(game));
+                    Assert.Contains("panels: MainMenu, TopBar", Game.After(game, "click LeaveRace"));
+                    Assert.Contains("Gold: active=True", Game.After(game, "show Gold"));
+                }
             }
             finally
             {
