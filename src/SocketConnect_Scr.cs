@@ -303,9 +303,12 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
         catch (SocketException ex)
         {
             Debug.Log(ex.Message);
+            EndGame();
+            MenuManager.Instance.ShowMenu(13);
+            return;
         }
 
-        _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, ReceiveCallback, null);
+        _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, ReceiveCallback, _clientSocket);
     }
 
     public void EndGame()
@@ -329,9 +332,11 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
     {
         if (_clientSocket != null)
         {
-            _clientSocket.Shutdown(SocketShutdown.Both);
-            _clientSocket.Close();
+            var socket = _clientSocket;
             _clientSocket = null;
+            if (socket.Connected)
+                socket.Shutdown(SocketShutdown.Both);
+            socket.Close();
         }
     }
 
@@ -339,12 +344,13 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
     private void ReceiveCallback(IAsyncResult AR)
     {
         try { ReceiveData(AR); }
-        catch (Exception e) { Debug.LogException(e); }
+        catch (Exception e) { if (AR.AsyncState == _clientSocket) Debug.LogException(e); }
     }
 
     private void ReceiveData(IAsyncResult AR)
     {
-        int recieved = _clientSocket.EndReceive(AR);
+        var socket = (Socket) AR.AsyncState;
+        int recieved = socket.EndReceive(AR);
 
         if (recieved <= 0)
         {
@@ -423,7 +429,7 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
         }
         else _concatBufferUsed = false;
 
-        _clientSocket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, ReceiveCallback, null);
+        socket.BeginReceive(_recieveBuffer, 0, _recieveBuffer.Length, SocketFlags.None, ReceiveCallback, socket);
     }
 
     private void GetBytes(byte inputCommand, byte[] cmdData)
@@ -435,17 +441,13 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
             byte actID = cmdData[1];
             if (actID == 0)
                 return;
-            if (!_tanksDict.TryGetValue(actID, out _gettedGO))
+            UnityThreadHelper.Dispatcher.Dispatch(() =>
             {
-                UnityThreadHelper.Dispatcher.Dispatch(() =>
-                {
+                if (!_tanksDict.TryGetValue(actID, out _gettedGO))
                     CreateOpponent(actID, cmdData);
-                });
-            }
-            else if (cmdData.Length > 4 && (actID / 10 != _playerID / 10))
-            {
-                _masterObjectsDict[actID] = Conversion.BytesToMasterObject(cmdData, 4);
-            }
+                else if (cmdData.Length > 4 && (actID / 10 != _playerID / 10))
+                    _masterObjectsDict[actID] = Conversion.BytesToMasterObject(cmdData, 4);
+            });
             return;
         }
 
@@ -502,7 +504,7 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
     private void SendData(MemoryStream stream)
     {
         var ase = new SocketAsyncEventArgs();
-        var encryptBytes = Encrypt.EncryptCommand(stream.GetBuffer());
+        var encryptBytes = Encrypt.EncryptCommand(stream.ToArray());
         ase.SetBuffer(encryptBytes, 0, encryptBytes.Length);
         if (_clientSocket != null)
             _clientSocket.SendAsync(ase);

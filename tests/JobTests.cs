@@ -50,6 +50,9 @@ public class OnlineRaceJob
     public void TwoPlayersRaceThroughTheServerAndLeave()
     {
         Game first = new Game(), second = new Game();
+        string refused = first.Play("wait 1.2", "click GarageBtn", "click PlayOnline", "click LostClose");
+        Assert.Contains("panels: MainMenu, TopBar, ConnectionLost", Game.After(refused, "click PlayOnline"));
+        Assert.DoesNotContain("[Exception]", refused);
         using (System.Diagnostics.Process server = Game.Start("GameServer.dll", first.Folder, first.Environment))
         {
             try
@@ -72,6 +75,7 @@ public class OnlineRaceJob
                     Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(game, @"\(Clone\): active=True").Count);
                     Assert.Equal(2, Far(game));
                     Assert.Contains("panels: MainMenu, TopBar", Game.After(game, "click LeaveRace"));
+                    Assert.DoesNotContain("[Exception]", game);
                     Assert.Contains("Gold: active=True", Game.After(game, "show Gold"));
                 }
             }
