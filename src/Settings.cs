@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using Core;
 
 public static class Settings
@@ -59,11 +60,17 @@ public static class Settings
 
     public static void SetRealTime(DateTime realTime)
     {
-        PlayerPrefs.SetString(REALTIME, realTime.ToString());
+        PlayerPrefs.SetString(REALTIME, realTime.ToString("u", CultureInfo.InvariantCulture));
     }
     public static DateTime GetRealTime()
     {
-        return DateTime.Parse(PlayerPrefs.GetString(REALTIME, DateTime.UtcNow.ToString()));
+        string realTime = PlayerPrefs.GetString(REALTIME, DateTime.UtcNow.ToString("u", CultureInfo.InvariantCulture));
+        DateTime result;
+        if (DateTime.TryParseExact(realTime, "u", CultureInfo.InvariantCulture,
+            DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out result))
+            return result;
+        // A time saved in the device's own format before is still read in it.
+        return DateTime.Parse(realTime);
     }
 }
 

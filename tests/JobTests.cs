@@ -195,10 +195,13 @@ public class EnergyJob
     [Fact]
     public void RaceSpendsEnergyThatRefillsAndIsKept()
     {
+        // The device's language changes between the runs.
         Game game = new Game();
+        game.Environment["LC_ALL"] = "de_DE.UTF-8";
         string first = game.Play("wait 1.2", "click Track1", "click GarageBtn", "click PlayTraining", "click PauseBtn", "click LeaveRace",
             "wait 1", "show EnergyCell4", "show EnergyCell5", "click EnergyBtn", "show Lit", "show BatteryTime");
         System.Threading.Thread.Sleep(3000);
+        game.Environment["LC_ALL"] = "en_US.UTF-8";
         string second = game.Play("wait 1.2");
 
         Assert.Equal("True", Game.Shown(first, "EnergyCell4", "active"));
@@ -208,6 +211,7 @@ public class EnergyJob
         int left = Seconds(first, System.Text.RegularExpressions.Regex.Matches(first, "EnergyTime").Count - 1);
         Assert.InRange(left, 840, 899);
         Assert.InRange(Seconds(second, 1), left - 20, left - 3);
+        Assert.DoesNotContain("[Exception]", second);
     }
 }
 
@@ -246,6 +250,8 @@ public class AdsJob
         Assert.Contains("Gold: 100", Game.After(output, "click CoinsAd"));
         Assert.Contains("[Ads] show interstitial", Game.After(output, "click SkippableAd"));
         Assert.Contains("[Ads] show rewarded video", Game.After(output, "click NonSkippableAd"));
+        Assert.Contains("No reward!", Game.After(output, "click NonSkippableAd"));
+        Assert.DoesNotContain("Gold:", Game.After(output, "click NonSkippableAd"));
         Assert.Contains("panels: Garage, NoEnergy, TopBar", Game.After(output, "click PlayTraining"));
         Assert.Contains("Called energy event", Game.After(output, "click EnergyAd"));
         Assert.Contains("panels: RaceHUD", Game.After(output, "click PlayTraining", 2));

@@ -74,7 +74,9 @@ namespace Advertise
                 Debug.Log("Directory.Exists(ADV_FILE_FOLDER) ? " + Directory.Exists(ADV_FILE_FOLDER));
                 if (Directory.Exists(ADV_FILE_FOLDER))
                 {
-                    String[] fileList = Directory.GetFiles(ADV_FILE_FOLDER);
+                    String[] fileList = new String[0];
+                    try { fileList = Directory.GetFiles(ADV_FILE_FOLDER); }
+                    catch (UnauthorizedAccessException ex) { Debug.LogError(ex.Message); }
 
 
                     // Contains matches anywhere in the full path. The first match shows an ad,
@@ -161,9 +163,9 @@ namespace Advertise
 
         public void ShowNonSkipableAds()
         {
-            // Shows a rewarded video without recording _rewardId or setting _isLaunchAd. Closing
-            // it still sets _getReward, so the last recorded reward type (NONE by default) is
-            // delivered.
+            // Shows a rewarded video without setting _isLaunchAd. Closing it still sets
+            // _getReward, so NONE is recorded first and only logs.
+            _rewardId = RewardType.NONE;
             Appodeal.show(Appodeal.REWARDED_VIDEO);
         }
 
@@ -171,9 +173,9 @@ namespace Advertise
         {
             Debug.LogWarning("Show SkipableAds");
 
-            // Readiness is checked on the combined rewarded and skippable video mask. If that is
-            // not loaded, false is returned now and WaitForLoad shows an interstitial later.
-            if (!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO | Appodeal.SKIPPABLE_VIDEO))
+            // If no interstitial is cached yet, false is returned now and WaitForLoad shows one
+            // once loaded.
+            if (!Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
                 Debug.LogWarning("ADS NOT READY! WaitForLoad Show SkipableAds");
                 StartCoroutine(WaitForLoad());

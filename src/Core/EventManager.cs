@@ -209,9 +209,9 @@ namespace Core
             parameters.Add("action", action);
             // enemyPosition and tankID are appended as given; two events are sent, the one built
             // from enemyPosition first.
-            parameters.Add("label", "BotKilledPlayerOnTrack " + enemyPosition);
+            parameters.Add("label", "PlayerKilledEnemyOnTrack " + enemyPosition);
             parametersTank.Add("action", action);
-            parametersTank.Add("label", "BotInTankKilledPlayer " + tankID);
+            parametersTank.Add("label", "PlayerInTankKilledEnemy " + tankID);
 
             AnalyticsController.Instance.LogEvent(category, parameters);
             AnalyticsController.Instance.LogEvent(category, parametersTank);
@@ -283,9 +283,9 @@ namespace Core
             Dictionary<string, string> parametersRaceTime = new Dictionary<string, string>();
 
             parametersState.Add("action", action);
-            parametersState.Add("label", "PlayerDeathOnTrack " + trackID);
+            parametersState.Add("label", "ReturnToRaceOnTrack " + trackID);
             parametersRaceTime.Add("action", action);
-            parametersRaceTime.Add("label", "PlayerDeathInTank " + trackID);
+            parametersRaceTime.Add("label", "ReturnToRaceOnTrackInRaceTime " + trackID);
 
             AnalyticsController.Instance.LogEvent(category, parametersState);
 
@@ -315,7 +315,7 @@ namespace Core
             parametersPowerUp.Add("action", action);
             parametersPowerUp.Add("label", "onClick ActivatedPowerUp " + powerUpID);
             parametersTimer.Add("action", action);
-            parametersTimer.Add("label", "onClick ActivatedPowerUpOnTrack " + trackID);
+            parametersTimer.Add("label", "onClick ActivatedPowerUpTimer " + raceTime);
             parameRaceTime.Add("action", action);
             parameRaceTime.Add("label", "onClick ActivatedPowerUpOnTrackInRaceTime " + trackID);
 
