@@ -75,9 +75,9 @@ public class Bot_Scr : MonoBehaviour {
         _forwardRay = false;
         _rightRay = false;
 
-        CheckRay (_originDotTrans.forward - _originDotTrans.right, ref _leftRay);
-        CheckRay (_originDotTrans.forward, ref _forwardRay);
-        CheckRay (_originDotTrans.forward + _originDotTrans.right, ref _rightRay);
+        CheckRay (_originDotTrans.forward - _originDotTrans.right, _rayLenghtRight, ref _leftRay);
+        CheckRay (_originDotTrans.forward, _rayLenghtForward, ref _forwardRay);
+        CheckRay (_originDotTrans.forward + _originDotTrans.right, _rayLenghtRight, ref _rightRay);
 
         if (Time.time - powerUpTimer > POWER_UP_TIME) {
             powerUpTimer = Time.time;
@@ -102,10 +102,10 @@ public class Bot_Scr : MonoBehaviour {
         CheckTarget ();
     }
 
-    private void CheckRay (Vector3 direction, ref bool applyThisModification) {
+    private void CheckRay (Vector3 direction, float length, ref bool applyThisModification) {
         _ray.direction = direction;
 
-        _hits = Physics.RaycastAll (_ray, _rayLenghtRight, ~0, QueryTriggerInteraction.Ignore);
+        _hits = Physics.RaycastAll (_ray, length, ~0, QueryTriggerInteraction.Ignore);
 
         _incrementI = 0;
 

@@ -202,11 +202,9 @@ public class MenuManager : SingletonMonoBehaviour<MenuManager>
         _shootSum += shoot;
         _inTargetSum += inTarget;
         // Keeps the divisor at least 1, so no shots yields 0%.
-        if(_shootSum == 0)
-            _shootSum = 1;
         // The division is done on integers before rounding, so 2 hits from 3 shots gives 200 / 3 =
         // 66, shown as "66%".
-        _finalAccuracy.text = Mathf.Round(100 * _inTargetSum / _shootSum) + "%";
+        _finalAccuracy.text = Mathf.Round(100 * _inTargetSum / (_shootSum == 0 ? 1 : _shootSum)) + "%";
     }
 
     public void AddFrags()

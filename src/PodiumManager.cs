@@ -329,13 +329,13 @@ public class PodiumManager : MonoBehaviour
         }
 
         /// <summary>
-        /// The cap check counts purchased levels only. A failed charge opens menu 6 and returns
+        /// The cap check counts purchased and ad-granted levels. A failed charge opens menu 6 and returns
         /// false; on success the stored level goes up by one, while the cache stays stale until
         /// StartSettings.
         /// </summary>
         public bool BuyStat(int tankNum)
         {
-            if (_value >= _maxValue)
+            if (_valueSum >= _maxValue)
                 return false;
             else if (!Wallet.Buy(_cost))
             {
@@ -447,7 +447,7 @@ public class PodiumManager : MonoBehaviour
                     break;
             }
 
-            if (_value < _maxValue)
+            if (_valueSum < _maxValue)
                 _costText.text = _cost.ToString();
             else
                 _costText.text = "MAX";

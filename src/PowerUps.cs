@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PowerUp_Scr : MonoBehaviour
@@ -14,6 +15,7 @@ public class PowerUp_Scr : MonoBehaviour
 	[SerializeField] private JumpPU _jumpPU;
 	[SerializeField] private float _rebornTime = 5f;
 	private TankMain_Scr _actTank;
+	private readonly Queue<TankMain_Scr> _speedTanks = new Queue<TankMain_Scr>();
 	
 
 	private void OnTriggerEnter(Collider collider)
@@ -28,6 +30,7 @@ public class PowerUp_Scr : MonoBehaviour
 			{
 				case PowerUps.Speed:
 					_speedPU.SpeedBonusOn(_actTank);
+					_speedTanks.Enqueue(_actTank);
 					Invoke("SpeedOff",5);
 					break;
 				case PowerUps.Jump:
@@ -64,7 +67,7 @@ public class PowerUp_Scr : MonoBehaviour
 
 	private void SpeedOff()
 	{
-		_speedPU.SpeedBonusOff(_actTank);
+		_speedPU.SpeedBonusOff(_speedTanks.Dequeue());
 	}
 	
 	

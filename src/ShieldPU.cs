@@ -11,10 +11,15 @@ public class ShieldPU
     [SerializeField]
     private float _length = 5f;
 
+    private IEnumerator _shieldOff;
+
     public void SetShield(TankMain_Scr tank)
     {
         _shield.SetActive(true);
-        tank.StartCoroutine(ShieldOff(tank));
+        if (_shieldOff != null)
+            tank.StopCoroutine(_shieldOff);
+        _shieldOff = ShieldOff(tank);
+        tank.StartCoroutine(_shieldOff);
     }
 
     IEnumerator ShieldOff(TankMain_Scr tank)

@@ -20,12 +20,17 @@ public class SpeedPU
     [SerializeField]
     private float _length = 2.5f;
 
+    private IEnumerator _speedBonusOff;
+
     public void SpeedBonusOn(TankMain_Scr tank)
     {
         tank.AddMove(_addMaxSpeed, _addSpeed);
         _thrusterA.SetActive (true);
         _thrusterB.SetActive (true);
-        tank.StartCoroutine (SpeedBonusOff (tank));
+        if (_speedBonusOff != null)
+            tank.StopCoroutine (_speedBonusOff);
+        _speedBonusOff = SpeedBonusOff (tank);
+        tank.StartCoroutine (_speedBonusOff);
     }
 
     IEnumerator SpeedBonusOff (TankMain_Scr tank) 

@@ -129,6 +129,11 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
 
     #endregion
     #region Fixed Update Functions
+    private void Update()
+    {
+        if (!_isWin && _isPlayer) HandleInput();
+    }
+
     private void FixedUpdate()
     {
     	if(_isWin) return;
@@ -140,7 +145,6 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
     	if(_isPlayer)
         {
     		_cameraClass.CameraPur(_deltaTime);
-            HandleInput();
             MenuManager.Instance.SetTimeRace(Time.fixedDeltaTime);
             MenuManager.Instance.SetRoundNum(_collideCheckPoints);
             MenuManager.Instance.GetPlace(_opponentNum);
@@ -148,7 +152,7 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
 
     	if (_isMove)
         {
-            if (_isJump) ReturnToStart();
+            if (_isJump) { _isJump = false; ReturnToStart(); }
         }
     	else Receiving(SocketConnect_Scr.Instance.Receiving(_opponentNum), _deltaTime * 5f);
 
@@ -494,7 +498,7 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
             if (_isMove)
                 SendBytes();
         }
-        _isJump = Input.GetButtonDown("Jump") |
+        _isJump |= Input.GetButtonDown("Jump") |
             UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Jump");
     }
 
@@ -513,7 +517,7 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
             if (_isMove)
                 SendBytes();
         }
-        _isJump = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Jump");
+        _isJump |= UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Jump");
     }
 
     protected void SetInput()

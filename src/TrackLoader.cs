@@ -103,20 +103,20 @@ public class TrackLoader : SingletonMonoBehaviour<TrackLoader>
                 _targetScales[_incrementNum] = Vector3.one * 1.25f;
             _incrementNum++;
         }
-        _incrementNum = 1;
-        while (_incrementNum < 4)
+        int sceneNum = 1;
+        while (sceneNum < 4)
         {
-            if (SceneManager.GetSceneByBuildIndex(_incrementNum).isLoaded)
-                yield return SceneManager.UnloadSceneAsync(_incrementNum);
-            _incrementNum++;
+            if (SceneManager.GetSceneByBuildIndex(sceneNum).isLoaded)
+                yield return SceneManager.UnloadSceneAsync(sceneNum);
+            sceneNum++;
         }
-        _incrementNum = 1;
-        while (_incrementNum < 4)
+        sceneNum = 1;
+        while (sceneNum < 4)
         {
-            if (i == _incrementNum)
-                if (!SceneManager.GetSceneByBuildIndex(_incrementNum).isLoaded)
-                    yield return SceneManager.LoadSceneAsync(_incrementNum, LoadSceneMode.Additive);
-            _incrementNum++;
+            if (i == sceneNum)
+                if (!SceneManager.GetSceneByBuildIndex(sceneNum).isLoaded)
+                    yield return SceneManager.LoadSceneAsync(sceneNum, LoadSceneMode.Additive);
+            sceneNum++;
         }
         _incrementNum = 0;
         while (_incrementNum < _trackButtons.Length)

@@ -137,7 +137,7 @@ public class MenuManagerRules
         InProcess.Set(menu, "_inTargetSum", 0);
         menu.AddAccuracy(0, 0);
         Assert.Equal("0%", Text("_finalAccuracy"));
-        menu.AddAccuracy(2, 0);
+        menu.AddAccuracy(3, 0);
         menu.AddAccuracy(0, 2);
         Assert.Equal("66%", Text("_finalAccuracy"));
 
@@ -299,6 +299,13 @@ public class PodiumRules
         Wallet.AddGold(5000);
         Assert.False(speed.BuyStat(2));
         Assert.Equal(5000, Wallet.Gold);
+        Balance.SetSpeed(0, 2);
+        Balance.SetSpeedAdd(0, 1);
+        speed.StartSettings(0);
+        speed.ResetCost();
+        Assert.Equal("MAX", ((Text)InProcess.Get(speed, "_costText")).text);
+        Assert.False(speed.BuyStat(0));
+        Assert.Equal(5000, Wallet.Gold);
 
         PodiumManager.Stat damage = Stat(StatType.Damage);
         damage.StartSettings(0);
@@ -310,6 +317,35 @@ public class PodiumRules
         MenuManager.MenuUnit[] units = (MenuManager.MenuUnit[])InProcess.Get(InProcess.Menu, "_menuUnits");
         Assert.False(damage.BuyStat(0));
         Assert.True(((GameObject)InProcess.Get(units[6], "_menuGO")).activeSelf);
+    }
+}
+
+[Collection("In process")]
+public class FaderRules
+{
+    [Fact]
+    public void FadesEndWhileTheGameIsPaused()
+    {
+        Text view = InProcess.Label();
+        GameUI.Misc.AutoUIFader fader = new GameObject("Fader").AddComponent<GameUI.Misc.AutoUIFader>();
+        InProcess.Set(fader, "_fadeTime", 0.2f);
+        InProcess.Set(fader, "_targetViews", new Graphic[] { view });
+        Time.timeScale = 0;
+        try
+        {
+            fader.Hide();
+            InProcess.Frames(20);
+            fader.Show();
+            InProcess.Frames(20);
+        }
+        finally
+        {
+            Time.timeScale = 1;
+        }
+        Assert.True(view.raycastTarget);
+        Assert.Equal(1f, view.canvasRenderer.GetAlpha());
+        UnityEngine.Object.Destroy(fader.gameObject);
+        InProcess.Frames(1);
     }
 }
 

@@ -159,7 +159,7 @@ namespace Core.Tank
             _bufferFloat = _selfTrans.InverseTransformDirection(_selfRB.velocity).z;
             if (_bufferFloat*_bufferFloat < _speedMoveMaxAct*_speedMoveMaxAct)
             {
-                _selfRB.AddForce(_selfTrans.forward * (moveVector.y - Mathf.Abs(moveVector.x * _rotStopForce)) * _speedMoveAct * deltaTime);
+                _selfRB.AddForce(_selfTrans.forward * (moveVector.y - Mathf.Sign(moveVector.y) * Mathf.Abs(moveVector.x * _rotStopForce)) * _speedMoveAct * deltaTime);
             }
 
             _speedRotMaxAct = _speedRotMax + _speedRotMaxAdd;

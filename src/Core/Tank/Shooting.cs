@@ -305,7 +305,7 @@ namespace Core.Tank
                 Object.Destroy(bufferGO);
                 if (Time.time - startTime < _lifeTime)
                 {
-                    bufferGO = Object.Instantiate(_explosionPref,hit.point, Quaternion.Euler(hit.normal));
+                    bufferGO = Object.Instantiate(_explosionPref,hit.point, Quaternion.LookRotation(hit.normal, Vector3.up));
                     Object.Destroy(bufferGO, _explLifeTime);
                     if (!hit.transform.CompareTag("Shield"))
                     {

@@ -55,6 +55,12 @@ namespace GameUI.Misc
             }
         }
 
+        private void OnDisable()
+        {
+            // Disabling stops the running fade, so its guard is cleared for the next Show or Hide.
+            _changeAlpha = null;
+        }
+
         private void SetAlpha(float alpha)
         {
             foreach (Graphic view in _targetViews)
@@ -135,11 +141,12 @@ namespace GameUI.Misc
                 view.raycastTarget = false;
                 view.CrossFadeAlpha(targetValue, time, true);
             }
-            // CrossFadeAlpha animates on its own; this loop only waits out the same duration
-            // before clearing the guard. For example, 0.5 s is about 30 frames at 60 fps.
+            // CrossFadeAlpha animates on its own, ignoring the time scale; this loop only waits
+            // out the same unscaled duration before clearing the guard. For example, 0.5 s is
+            // about 30 frames at 60 fps.
             while (time > 0)
             {
-                time -= Time.deltaTime;
+                time -= Time.unscaledDeltaTime;
                 yield return null;
             }
             foreach (Graphic view in _targetViews)
