@@ -452,8 +452,9 @@ public class EffectsJob
     public void FadersBackgroundsAndTexturesMove()
     {
         Game game = new Game();
-        string output = game.Play("click EnergyBtn", "click BatteryClose", "click EnergyBtn", "show BatteryTime", "wait 0.5", "show BatteryTime", "show Background2",
-            "click BatteryClose", "click Track1", "wait 4", "show Water", "show Billboard", "wait 1", "show Water", "show Billboard");
+        string output = game.Play("click EnergyBtn", "click BatteryClose", "click EnergyBtn", "show BatteryTime", "wait 0.5",
+            "show BatteryTime", "show Background2", "click BatteryClose", "click Track1", "wait 4", "show Water", "show Billboard",
+            "wait 1", "show Water", "show Billboard");
 
         Assert.Contains("alpha=0.20", Game.After(output, "show BatteryTime"));
         Assert.Contains("alpha=1.00", Game.After(output, "show BatteryTime", 2));
