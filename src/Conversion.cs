@@ -94,8 +94,8 @@ public static class Conversion {
 			};
 
 		}catch(Exception e){
-			SingletonMonoBehaviour<SocketConnect_Scr>.Instance.AddFail (1);
-			SingletonMonoBehaviour<SocketConnect_Scr>.Instance.SearchProblem ();
+			SocketConnect_Scr.Instance.AddFail (1);
+			SocketConnect_Scr.Instance.SearchProblem ();
 
 			Debug.Log (e.Message);
 

@@ -108,6 +108,6 @@ public class LanguageManager_Scr : MonoBehaviour
         };
 
         // Reports the chosen index in the action value with an empty event name.
-        SingletonMonoBehaviour<AnalyticsController>.Instance.LogEvent(string.Empty, myData);
+        AnalyticsController.Instance.LogEvent(string.Empty, myData);
     }
 }

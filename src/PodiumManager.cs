@@ -133,7 +133,7 @@ public class PodiumManager : MonoBehaviour
         {
             if (!Wallet.Buy(15000))
             {
-                SingletonMonoBehaviour<MenuManager>.Instance.ShowMenu(6);
+                MenuManager.Instance.ShowMenu(6);
             }
             else
             {
@@ -148,7 +148,7 @@ public class PodiumManager : MonoBehaviour
         {                    
             if (!Wallet.Buy(25000))
             {
-                SingletonMonoBehaviour<MenuManager>.Instance.ShowMenu(6);
+                MenuManager.Instance.ShowMenu(6);
             }
             else
             {
@@ -339,7 +339,7 @@ public class PodiumManager : MonoBehaviour
                 return false;
             else if (!Wallet.Buy(_cost))
             {
-                SingletonMonoBehaviour<MenuManager>.Instance.ShowMenu(6);
+                MenuManager.Instance.ShowMenu(6);
                 return false;
             }
 

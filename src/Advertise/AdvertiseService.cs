@@ -68,7 +68,7 @@ namespace Advertise
         {
             // Only the instance the singleton base reports as current scans storage, so a
             // duplicate copy does not show an extra ad.
-            if (SingletonMonoBehaviour<AdvertiseService>.Instance == this)
+            if (Instance == this)
             {
 
                 Debug.Log("Directory.Exists(ADV_FILE_FOLDER) ? " + Directory.Exists(ADV_FILE_FOLDER));
@@ -86,7 +86,7 @@ namespace Advertise
                         if (fileName.Contains(EXTRA_ADS_FILE_NAME))
                         {
                             Debug.LogWarning("fileName.Contains " + fileName);
-                            SingletonMonoBehaviour<AdvertiseService>.Instance.ShowSkipableAds();
+                            Instance.ShowSkipableAds();
                             AdsFileExist = true;
                             return;
                         }
@@ -109,7 +109,7 @@ namespace Advertise
                                 if (fileName.Contains(EXTRA_ADS_FILE_NAME))
                                 {
                                     Debug.LogWarning("fileName.Contains " + fileName);
-                                    SingletonMonoBehaviour<AdvertiseService>.Instance.ShowSkipableAds();
+                                    Instance.ShowSkipableAds();
                                     AdsFileExist = true;
                                     return;
                                 }
@@ -152,7 +152,7 @@ namespace Advertise
             Appodeal.initialize(APP_KEY, Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.SKIPPABLE_VIDEO);
             // Registering this listener routes the onRewardedVideo callbacks below to this object.
             Appodeal.setRewardedVideoCallbacks(this);
-            if (SingletonMonoBehaviour<AdvertiseService>.Instance == this)
+            if (Instance == this)
             {
                 // Only the current singleton instance asks the SDK to cache ads.
                 Appodeal.cache(Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO | Appodeal.SKIPPABLE_VIDEO);

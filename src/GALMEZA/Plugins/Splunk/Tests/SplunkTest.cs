@@ -17,7 +17,7 @@ namespace GALMEZA.Plugins.Splunk.Tests
 
         void Start()
         {
-            SingletonMonoBehaviour<SplunkController>.Instance.SetUserID("John Doe");
+            SplunkController.Instance.SetUserID("John Doe");
             if (Application.platform == RuntimePlatform.Android)
             {
                 //We call our crash after 5 seconds.
