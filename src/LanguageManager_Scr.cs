@@ -41,8 +41,8 @@ public class LanguageManager_Scr : MonoBehaviour
 
     private void Start()
     {
-        _imageLanguages = GetComponent(typeof(Image)) as Image;
-        _dropdownLanguages = GetComponent(typeof(Dropdown)) as Dropdown;
+        _imageLanguages = GetComponent<Image>();
+        _dropdownLanguages = GetComponent<Dropdown>();
         // The saved index must fall inside the option list, because the next two calls index
         // options with it.
         _dropdownLanguages.value = Settings.GetLanguage();

@@ -221,7 +221,7 @@ public class PodiumManager : MonoBehaviour
         // The seed mixes the day of the month, the tank index and the fill ratio in thousandths,
         // so the same tank at the same progress repeats its pick all day. Example: day 10, tank 1,
         // 3 of 12 cells gives 10 + 250 = 260; for tank 0 the day term is zero.
-        System.Random random = new System.Random(System.DateTime.Now.Day * _actualTank + Mathf.RoundToInt(1000.0f * ((float)_fullCells / (float)_maxCells)) );
+        System.Random random = new System.Random(System.DateTime.Now.Day * _actualTank + Mathf.RoundToInt(1000.0f * ((float)_fullCells / _maxCells)) );
         
         _targetImage = null;
         // Only owned tanks get an ad-upgrade target; otherwise _targetImage stays null and nothing

@@ -95,8 +95,7 @@ public class InputSettings
 		}
 		set
 		{
-			int num = (int)value;
-			PlayerPrefs.SetInt(PREFS_KEY, num);
+			PlayerPrefs.SetInt(PREFS_KEY, (int)value);
 			RaiseOnInputChanged();
 
 		}

@@ -249,15 +249,15 @@ public class SocketConnect_Scr : SingletonMonoBehaviour<SocketConnect_Scr>
         _scriptsDict[11].ReturnToStart();
         
         //Create _tank 1
-        CreatingTank((byte)Random.Range(0, 3), 22, false, true, true, false);
+        CreatingTank(Random.Range(0, 3), 22, false, true, true, false);
         _scriptsDict[22].ReturnToStart();
         
         //Create _tank 2
-        CreatingTank((byte)Random.Range(0, 3), 33, false, true, true, false);
+        CreatingTank(Random.Range(0, 3), 33, false, true, true, false);
         _scriptsDict[33].ReturnToStart();
         
         //Create _tank 3
-        CreatingTank((byte)Random.Range(0, 3), 44, false, true, true, false);
+        CreatingTank(Random.Range(0, 3), 44, false, true, true, false);
         _scriptsDict[44].ReturnToStart();
     }
     #endregion

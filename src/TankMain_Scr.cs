@@ -467,8 +467,8 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
 
         SetPowerUp(_classOfPowerUp);
 
-        _maxHealth = (float)masterObject.MaxHealt / ACCURACY_VALUE;
-        _damage = (float)masterObject.Damage / ACCURACY_VALUE;
+        _maxHealth = masterObject.MaxHealt / ACCURACY_VALUE;
+        _damage = masterObject.Damage / ACCURACY_VALUE;
     }
     #endregion
 

@@ -205,7 +205,7 @@ namespace Core.Tank
                 tankMainScr.StartCoroutine(departThing.StartFly(tankMainScr,_shootPointTrans,damage));
                 yield return new WaitForSeconds(_shootRate/2);
                 tankMainScr.SetShoot(false);
-                (tankMainScr as Tank_Scr).SendBytes();
+                tankMainScr.SendBytes();
                 yield return new WaitForSeconds(_shootRate / 2);
                 _shootEnum = null;
             }

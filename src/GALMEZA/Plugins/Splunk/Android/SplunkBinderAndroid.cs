@@ -1,7 +1,7 @@
 /*
  * Forwards crash-reporting calls to the Android Java side. Each implemented method takes the class
- * object from SplunkActivity, casts it to AndroidJavaObject and invokes a static Java method by
- * name with the arguments packed in an object array.
+ * object from SplunkActivity and invokes a static Java method by name with the arguments packed
+ * in an object array.
  */
 using UnityEngine;
 
@@ -23,7 +23,7 @@ namespace GALMEZA.Plugins.Splunk.Android
         public void InitAndStartSession(string apiKey, bool enableDebug)
         {
            
-           ((AndroidJavaObject)SplunkActivity.GetSplunkClass()).CallStatic("initAndStartSession", new object[2]
+           SplunkActivity.GetSplunkClass().CallStatic("initAndStartSession", new object[2]
            {
                 SplunkActivity.GetAppContext(),
                 apiKey
@@ -37,7 +37,7 @@ namespace GALMEZA.Plugins.Splunk.Android
         public void LogException(string msg, string cause)
         {
            
-           ((AndroidJavaObject)SplunkActivity.GetSplunkClass()).CallStatic("logException", new object[1]
+           SplunkActivity.GetSplunkClass().CallStatic("logException", new object[1]
            {
             SplunkActivity.GetJavaExceptionObj(msg, SplunkActivity.GetJavaThrowableObj(cause))
            });
@@ -46,7 +46,7 @@ namespace GALMEZA.Plugins.Splunk.Android
         public void SetUserID(string info)
         {
            
-           ((AndroidJavaObject)SplunkActivity.GetSplunkClass()).CallStatic("setUserIdentifier", new object[1]
+           SplunkActivity.GetSplunkClass().CallStatic("setUserIdentifier", new object[1]
            {
                 info
            });
