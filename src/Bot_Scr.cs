@@ -62,7 +62,7 @@ public class Bot_Scr : MonoBehaviour {
         }
 
         var relativeVector = transform.InverseTransformPoint (_targetCheckpoint.transform.position);
-        var handleAngle = Mathf.Atan2 (relativeVector.x, relativeVector.z) * 57.29578f;
+        var handleAngle = Mathf.Atan2 (relativeVector.x, relativeVector.z) * Mathf.Rad2Deg;
         handleAngle = handleAngle / ANGLE_MOD;
 
         var clampedAngle = Mathf.Clamp (handleAngle, -1f, 1f) * _moveVector.y;

@@ -154,7 +154,7 @@ public class TankMain_Scr : MonoBehaviour, IDamageable
         {
             if (_isJump) { _isJump = false; ReturnToStart(); }
         }
-    	else Receiving(SocketConnect_Scr.Instance.Receiving(_opponentNum), _deltaTime * 5f);
+    	else Receiving(SocketConnect_Scr.Instance.Receiving(_opponentNum), _deltaTime * INTERPOLATE_VALUE);
 
         if (_inGameTimer > 0f)
         {
