@@ -62,13 +62,13 @@ namespace Core
             Dictionary<string, string> parametersVictim = new Dictionary<string, string>();
 
             parameters.Add("action", action);
-            // For example, trackID "5" gives the label "BotKilledBotOnTrack 5"; string.Concat
-            // turns a null argument into an empty string, leaving only the prefix and the space.
-            parameters.Add("label", string.Concat("BotKilledBotOnTrack ", trackID));
+            // For example, trackID "5" gives the label "BotKilledBotOnTrack 5"; a null id
+            // adds nothing, leaving only the prefix and the space.
+            parameters.Add("label", "BotKilledBotOnTrack " + trackID);
             parametersKiller.Add("action", action);
-            parametersKiller.Add("label", string.Concat("BotInTankKilledBot ", killerID));
+            parametersKiller.Add("label", "BotInTankKilledBot " + killerID);
             parametersVictim.Add("action", action);
-            parametersVictim.Add("label", string.Concat("BotKilledBotInTank ", victimID));
+            parametersVictim.Add("label", "BotKilledBotInTank " + victimID);
             // Logged in a fixed order: track first, then killer tank, then victim tank.
             AnalyticsController.Instance.LogEvent(category, parameters);
             AnalyticsController.Instance.LogEvent(category, parametersKiller);
@@ -120,7 +120,7 @@ namespace Core
             Dictionary<string, string> parameters = new Dictionary<string, string>();
 
             parameters.Add("action", action);
-            parameters.Add("label", string.Concat("BotDeathOnTrack ", trackID));
+            parameters.Add("label", "BotDeathOnTrack " + trackID);
 
             AnalyticsController.Instance.LogEvent(category, parameters);
         }
@@ -139,7 +139,7 @@ namespace Core
             parameters.Add("action", action);
             // The label is the only part that changes between the bot's power-up pickup and its
             // power-up use.
-            parameters.Add("label", string.Concat("BotPickedUpPowerUpOnTrack ", trackID));
+            parameters.Add("label", "BotPickedUpPowerUpOnTrack " + trackID);
 
             AnalyticsController.Instance.LogEvent(category, parameters);
         }
