@@ -329,9 +329,9 @@ public class PodiumManager : MonoBehaviour
         }
 
         /// <summary>
-        /// The cap check counts purchased and ad-granted levels. A failed charge opens menu 6 and returns
-        /// false; on success the stored level goes up by one, while the cache stays stale until
-        /// StartSettings.
+        /// The cap check counts purchased and ad-granted levels. A failed charge opens menu 6 and
+        /// returns false; on success the stored level goes up by one, while the cache stays stale
+        /// until StartSettings.
         /// </summary>
         public bool BuyStat(int tankNum)
         {
